@@ -1,0 +1,64 @@
+using System.IO;
+using MinoTia.DocumentManagement;
+using MinoTia.Plugins;
+using MinoTia.aFine.NamedPipe;
+using Xunit;
+
+namespace MinoTia.aFine.Designers.Tests
+{
+    public class DesignerTests
+    {
+        [Fact]
+        public void DisplayNameAndIconLoadFromResources()
+        {
+            Assert.Equal("表单设计器", new FormularDesigner().DisplayName);
+            Assert.Equal("简易表单设计器", new SimpDesigner().DisplayName);
+            Assert.Equal(16, new FormularDesigner().GetIcon(null).Width);
+            Assert.Equal(16, new SimpDesigner().Icon.Height);
+        }
+
+        [Fact]
+        public void OpenedTemplateComesBackWithNameAndBytes()
+        {
+            foreach (IFormDesigner designer in new IFormDesigner[] { new FormularDesigner(), new SimpDesigner() })
+            {
+                byte[] data = { 1, 2, 3 };
+                ((IPlugin)designer).Initialize(designer.CreateTemplate(data, "a.afm"), new DMContext());
+                Assert.Equal("a.afm", designer.GetTemplate().FileName);
+                Assert.Equal(data, designer.GetTemplate().Data);
+            }
+        }
+
+        [Fact]
+        public void NewOutsideHostMakesBlankTemplateOrKeepsGivenOne()
+        {
+            FormularDesigner formular = new FormularDesigner();
+            formular.New();
+            Assert.Equal("FormularTemplate", formular.GetTemplate().FileName);
+            Assert.Null(formular.GetTemplate().Data);
+            SimpDesigner simp = new SimpDesigner();
+            simp.New();
+            Assert.Equal("SimpTemplate", simp.GetTemplate().FileName);
+            ITemplate given = simp.CreateTemplate(new byte[1], "b.smp");
+            simp.Initialize(given, new DMContext());
+            simp.New();
+            Assert.Same(given, simp.GetTemplate());
+        }
+
+        [Fact]
+        public void StreamByteReadsBackToBackMessagesWholeAndApart()
+        {
+            MemoryStream stream = new MemoryStream();
+            StreamByte streamByte = new StreamByte(stream);
+            streamByte.WriteByte(new byte[] { 1, 2, 3 });
+            streamByte.WriteByte(new byte[] { 4 });
+            stream.Position = 0;
+            byte[] buffer = null;
+            streamByte.ReadByte(ref buffer);
+            Assert.Equal(new byte[] { 1, 2, 3 }, buffer);
+            streamByte.ReadByte(ref buffer);
+            Assert.Equal(new byte[] { 4 }, buffer);
+            Assert.Throws<EndOfStreamException>(() => streamByte.ReadByte(ref buffer));
+        }
+    }
+}
