@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.IO;
 using MinoTia.DocumentManagement;
 using MinoTia.Plugins;
@@ -59,6 +61,47 @@ namespace MinoTia.aFine.Designers.Tests
             streamByte.ReadByte(ref buffer);
             Assert.Equal(new byte[] { 4 }, buffer);
             Assert.Throws<EndOfStreamException>(() => streamByte.ReadByte(ref buffer));
+        }
+    }
+
+    /// <summary>
+    /// 在宿主 HM30 中运行,管道名固定,所以这些测试依次运行
+    /// </summary>
+    public class HostTests
+    {
+        private static string RunHost(string arguments)
+        {
+            ProcessStartInfo startInfo = new ProcessStartInfo("mono", "HM30.exe " + arguments);
+            startInfo.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            startInfo.UseShellExecute = false;
+            startInfo.RedirectStandardOutput = true;
+            using (Process process = Process.Start(startInfo))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+                return output;
+            }
+        }
+
+        [Fact]
+        public void EditSendsFileToDesignerAndReportsClose()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "edit.afm");
+            File.WriteAllBytes(file, new byte[5]);
+            string output = RunHost("edit " + file);
+            Assert.Contains("EditFormular: DMContext, template edit.afm, 5 bytes", output);
+            Assert.Contains("ProcessExited: exit code 0", output);
+            Assert.Contains("DesignerDiscarded", output);
+            Assert.EndsWith("Template edit.afm, 5 bytes", output.Trim());
+        }
+
+        [Fact]
+        public void NewSimpGetsBlankTemplateBack()
+        {
+            string output = RunHost("new AFINESIMPTEMPLATE");
+            Assert.Contains("NewSimp: DMContext, template SimpTemplate, 0 bytes", output);
+            Assert.EndsWith("Template SimpTemplate, 0 bytes", output.Trim());
         }
     }
 }
