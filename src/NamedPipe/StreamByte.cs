@@ -38,13 +38,15 @@ namespace MinoTia.aFine.NamedPipe
 
         private void ReadFully(byte[] buffer)
         {
-            for (int offset = 0, read; offset < buffer.Length; offset += read)
+            int offset = 0;
+            while (offset < buffer.Length)
             {
-                read = stream.Read(buffer, offset, buffer.Length - offset);
+                int read = stream.Read(buffer, offset, buffer.Length - offset);
                 if (read == 0)
                 {
                     throw new EndOfStreamException();
                 }
+                offset += read;
             }
         }
     }
