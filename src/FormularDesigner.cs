@@ -122,6 +122,8 @@ namespace MinoTia.aFine.Designers
             try
             {
                 BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new TemplateBinder();
+                bf.Binder = new TemplateBinder();
                 MemoryStream stream = new MemoryStream();
                 bf.Serialize(stream, context);
                 byte[] buffercontext = stream.GetBuffer();
@@ -222,6 +224,7 @@ namespace MinoTia.aFine.Designers
 
             NamedPipe.StreamByte reader = new NamedPipe.StreamByte(NamedPipe);
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new TemplateBinder();
             byte[] buffercontext = null;
             reader.ReadByte(ref buffercontext);
             MemoryStream stream = new MemoryStream(buffercontext);

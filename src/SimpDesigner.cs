@@ -125,6 +125,8 @@ namespace MinoTia.aFine.Designers
             try
             {
                 BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new TemplateBinder();
+                bf.Binder = new TemplateBinder();
                 MemoryStream stream = new MemoryStream();
                 bf.Serialize(stream, context);
                 byte[] buffercontext = stream.GetBuffer();
