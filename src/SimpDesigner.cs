@@ -117,15 +117,14 @@ namespace MinoTia.aFine.Designers
         
         private void NamedPipeProcess(string Action)
         {
-            this.pipeServer = new NamedPipeServerStream(pipeName, PipeDirection.InOut);
-            this.StartProcess(Action);
-            this.pipeServer.WaitForConnection();            
+            this.pipeServer = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
 
             //将数据序列化成二进制并储存到内存中
             try
             {
+                this.StartProcess(Action);
+                this.pipeServer.WaitForConnection();
                 BinaryFormatter bf = new BinaryFormatter();
-            bf.Binder = new TemplateBinder();
                 bf.Binder = new TemplateBinder();
                 MemoryStream stream = new MemoryStream();
                 bf.Serialize(stream, context);
@@ -147,7 +146,14 @@ namespace MinoTia.aFine.Designers
                 Console.WriteLine("ERROR: {0}", e.Message);
 
             }
-            this.pipeServer.Close();            
+            catch (ObjectDisposedException e)
+            {
+                Console.WriteLine("ERROR: {0}", e.Message);
+            }
+            finally
+            {
+                this.pipeServer.Close();            
+            }
         }
         /// <summary>
         /// 运行外部进程完毕的事件
@@ -178,7 +184,7 @@ namespace MinoTia.aFine.Designers
         }
         private void myProcess_Exited(object sender, EventArgs e)
         {
-            if (this.pipeServer != null && this.pipeServer.IsConnected)
+            if (this.pipeServer != null)
             {
                 this.pipeServer.Close();
             }

@@ -69,14 +69,18 @@ namespace MinoTia.aFine.Designers.Tests
     /// </summary>
     public class HostTests
     {
-        private static string RunHost(string arguments)
+        private static string RunHost(string arguments, string folder = null)
         {
             ProcessStartInfo startInfo = new ProcessStartInfo("mono", "HM30.exe " + arguments);
-            startInfo.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            startInfo.WorkingDirectory = folder ?? AppDomain.CurrentDomain.BaseDirectory;
             startInfo.UseShellExecute = false;
             startInfo.RedirectStandardOutput = true;
             using (Process process = Process.Start(startInfo))
             {
+                if (!process.WaitForExit(30000))
+                {
+                    process.Kill();
+                }
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 Assert.Equal(0, process.ExitCode);
@@ -94,6 +98,24 @@ namespace MinoTia.aFine.Designers.Tests
             Assert.Contains("ProcessExited: exit code 0", output);
             Assert.Contains("DesignerDiscarded", output);
             Assert.EndsWith("Template edit.afm, 5 bytes", output.Trim());
+        }
+
+        [Fact]
+        public void DesignerThatExitsBeforeConnectingEndsTheEdit()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "hm30");
+            Directory.CreateDirectory(folder);
+            foreach (string path in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+            {
+                File.Copy(path, Path.Combine(folder, Path.GetFileName(path)), true);
+            }
+            // 宿主只带一个参数时列出设计器就退出,不连管道
+            File.Copy(Path.Combine(folder, "HM30.exe"), Path.Combine(folder, "aFine.ProcessLauncher.exe"), true);
+            string file = Path.Combine(folder, "edit.smp");
+            File.WriteAllBytes(file, new byte[2]);
+            string output = RunHost("edit " + file, folder);
+            Assert.Contains("ProcessExited: exit code 0", output);
+            Assert.EndsWith("Template edit.smp, 2 bytes", output.Trim());
         }
 
         [Fact]
