@@ -7,7 +7,6 @@ using MinoTia.DocumentManagement;
 using MinoTia.Plugins;
 using MinoTia.aFine.Templates;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.IO.Pipes;
 using MinoTia.aFine.NamedPipe;
 using MinoTia.aFine.Utils;
 
