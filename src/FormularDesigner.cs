@@ -111,14 +111,14 @@ namespace MinoTia.aFine.Designers
                 NamedPipeProcess("EditFormular");
             }
         }
-        private void NamedPipeProcess(string Action)
+        private void NamedPipeProcess(string action)
         {
             this.pipeServer = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);  
 
             //将数据序列化成二进制并储存到内存中
             try
             {
-                this.StartProcess(Action);
+                this.StartProcess(action);
                 this.pipeServer.WaitForConnection();
                 BinaryFormatter bf = new BinaryFormatter();
                 bf.Binder = new TemplateBinder();
@@ -220,19 +220,19 @@ namespace MinoTia.aFine.Designers
         private static ITemplate GetPipeTemplate()
         {
             // Connect to the pipe or wait until the pipe is available.
-            NamedPipeClientStream NamedPipe = new NamedPipeClientStream(".",
+            NamedPipeClientStream pipeClient = new NamedPipeClientStream(".",
                 "testpipetemplate", PipeDirection.InOut,
                 PipeOptions.None, System.Security.Principal.TokenImpersonationLevel.Impersonation);
-            NamedPipe.Connect(10000);
-            NamedPipe.ReadMode = System.IO.Pipes.PipeTransmissionMode.Byte;
+            pipeClient.Connect(10000);
+            pipeClient.ReadMode = System.IO.Pipes.PipeTransmissionMode.Byte;
 
 
-            NamedPipe.StreamByte reader = new NamedPipe.StreamByte(NamedPipe);
+            NamedPipe.StreamByte reader = new NamedPipe.StreamByte(pipeClient);
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new TemplateBinder();
-            byte[] buffercontext = null;
-            reader.ReadByte(ref buffercontext);
-            MemoryStream stream = new MemoryStream(buffercontext);
+            byte[] buffertemplate = null;
+            reader.ReadByte(ref buffertemplate);
+            MemoryStream stream = new MemoryStream(buffertemplate);
             return (ITemplate)bf.Deserialize(stream);
         }        
 

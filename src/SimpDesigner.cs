@@ -114,14 +114,14 @@ namespace MinoTia.aFine.Designers
             }
         }
         
-        private void NamedPipeProcess(string Action)
+        private void NamedPipeProcess(string action)
         {
             this.pipeServer = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
 
             //将数据序列化成二进制并储存到内存中
             try
             {
-                this.StartProcess(Action);
+                this.StartProcess(action);
                 this.pipeServer.WaitForConnection();
                 BinaryFormatter bf = new BinaryFormatter();
                 bf.Binder = new TemplateBinder();
